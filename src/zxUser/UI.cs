@@ -75,7 +75,10 @@ namespace zxUser
             this.serialPort1.BaudRate = 19200;
             this.serialPort1.ReadBufferSize = 512;
             this.serialPort1.ReadTimeout = 50;
-            this.serialPort1.ReceivedBytesThreshold = 10;
+            if (Type.GetType("Mono.Runtime") == null)    // Mono 未实现该属性
+            {
+                this.serialPort1.ReceivedBytesThreshold = 10;
+            }
             this.serialPort1.WriteBufferSize = 512;
             this.serialPort1.WriteTimeout = 50;
             this.serialPort1.DataReceived += new System.IO.Ports.SerialDataReceivedEventHandler(this.serialPort1_DataReceived);
