@@ -4,7 +4,7 @@ using System.IO;
 
 namespace zxUser
 {
-    public enum packetType_en
+    public enum packetType_en : byte
     {
         REQUEST = 0,				// 请求数据
         RESPONSE = 0X80,			// 应答
@@ -31,7 +31,7 @@ namespace zxUser
         CLEAN_DATA = 0X0F,			// 清空数据记录
         GET_DATA = 0X0E,			// 获取数据记录
 
-        TYPE_TOTAL,
+        TYPE_TOTAL = 0X34,          // 在所有请求类型之后（原先自动取 0X0F，与 CLEAN_DATA 相同）
     };
 
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
