@@ -12,7 +12,7 @@ namespace zxUser
     public partial class Main : Form
     {
         public static string[] mSensorField = {"传感器编号","频率","频模","物理量","温度","采集时间"};
-        static string mRunDir = System.Environment.CurrentDirectory + "\\";
+        static string mRunDir = System.Environment.CurrentDirectory + System.IO.Path.DirectorySeparatorChar;
         const string VersionUrl = "http://updates.example/pcTools/upgrade/";
         const string DownloadUrl = "http://updates.example/pcTools/zxUser/";
         const string UpgradeExeName = "upgrade.exe";
@@ -191,7 +191,7 @@ namespace zxUser
             if (folderDialog.ShowDialog() == DialogResult.OK)
             {
                 mLastSelectDir = folderDialog.SelectedPath;
-                excel_dir.Text = folderDialog.SelectedPath + "\\";
+                excel_dir.Text = folderDialog.SelectedPath + System.IO.Path.DirectorySeparatorChar;
             }
         }
 

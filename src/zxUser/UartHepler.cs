@@ -62,6 +62,13 @@ namespace zxUser
             catch
             {
             }
+            // Mono 不触发 DataReceived 事件，用后台线程查询接收数据
+            if (serialPort1.IsOpen && Type.GetType("Mono.Runtime") != null)
+            {
+                Thread pollThread = new Thread(UART_PollThread);
+                pollThread.IsBackground = true;
+                pollThread.Start();
+            }
             return serialPort1.IsOpen;
         }
 
@@ -111,6 +118,25 @@ namespace zxUser
             {
                 mUartInfo.recvLen = recvLen;
                 mUartInfo.sem.Release();			                //收到响应，释放信号量
+            }
+        }
+
+        // Mono 下的接收线程：串口打开期间有数据就调用接收回调
+        private void UART_PollThread()
+        {
+            try
+            {
+                while (serialPort1.IsOpen)
+                {
+                    if (serialPort1.BytesToRead > 0)
+                    {
+                        serialPort1_DataReceived(serialPort1, null);
+                    }
+                    Thread.Sleep(5);
+                }
+            }
+            catch
+            {
             }
         }
 
