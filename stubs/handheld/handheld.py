@@ -1,0 +1,112 @@
+#!/usr/bin/env python3
+"""替身：手持机（设备）。打开一个伪终端并链接到给定路径（默认 /dev/ttyUSB0），
+按 src/zxUser/Communication.cs 的帧格式（小端，Pack=1：帧头 0xAA、类型、curNo、total、length、数据、校验和、帧尾 0x55）
+应答 zxUser 发来的请求，运行期间保持自己的状态，每处理一帧打印一行。"""
+import argparse
+import csv
+import datetime
+import os
+import signal
+import struct
+import sys
+import tty
+
+HEAD, TAIL = 0xAA, 0x55
+HEADER = struct.Struct('<BBHHH')          # head, type, curNo, total, length
+REC_DATA = struct.Struct('<8sBffffI')     # REC_DATA_ST：sn, unit, F, M, W, T, time
+BASE = datetime.datetime(2016, 1, 1)
+
+GET_DATA, CLEAN_DATA = 0x0E, 0x0F
+UPDATE_TIME, ENTER_USB_MODE, EXIT_USB_MODE = 0x12, 0x13, 0x14
+
+
+class Handheld:
+    def __init__(self, records):
+        self.records = records            # [(sn, unit, F, M, W, T, seconds)]
+        self.time = None
+
+    def handle(self, ftype, cur_no, total, data):
+        """处理一帧请求，返回应答 (curNo, total, data)"""
+        if ftype == GET_DATA:
+            if cur_no < len(self.records):
+                rec = self.records[cur_no]
+                print('GET_DATA %d/%d %s' % (cur_no + 1, len(self.records), rec[0]))
+                return cur_no, len(self.records), REC_DATA.pack(rec[0].encode(), *rec[1:])
+            print('GET_DATA %d/%d' % (cur_no, len(self.records)))
+            return cur_no, len(self.records), b''
+        if ftype == CLEAN_DATA:
+            self.records = []
+            print('CLEAN_DATA')
+        elif ftype == UPDATE_TIME:
+            self.time = struct.unpack('<I', data[:4])[0]
+            print('UPDATE_TIME %s' % (BASE + datetime.timedelta(seconds=self.time)).strftime('%Y/%m/%d %H:%M:%S'))
+        elif ftype in (ENTER_USB_MODE, EXIT_USB_MODE):
+            print('ENTER_USB_MODE' if ftype == ENTER_USB_MODE else 'EXIT_USB_MODE')
+        else:
+            print('UNKNOWN 0x%02X' % ftype)
+        return cur_no, total, b''
+
+
+def build_frame(ftype, cur_no, total, data):
+    frame = HEADER.pack(HEAD, ftype, cur_no, total, len(data)) + data
+    return frame + bytes([sum(frame) & 0xFF, TAIL])
+
+
+def load_records(path):
+    """记录 CSV：sn, unit, F, M, W, T, time（yyyy/MM/dd HH:mm:ss）"""
+    records = []
+    if path:
+        with open(path, newline='', encoding='utf-8') as f:
+            for row in csv.reader(f):
+                if not row or row[0] == 'sn':
+                    continue
+                seconds = int((datetime.datetime.strptime(row[6], '%Y/%m/%d %H:%M:%S') - BASE).total_seconds())
+                records.append((row[0], int(row[1]), float(row[2]), float(row[3]), float(row[4]), float(row[5]), seconds))
+    return records
+
+
+def serve(master, handheld):
+    buf = b''
+    while True:
+        chunk = os.read(master, 4096)
+        if not chunk:
+            return
+        buf += chunk
+        while buf:
+            if buf[0] != HEAD:
+                buf = buf[1:]
+                continue
+            if len(buf) < HEADER.size:
+                break
+            _, ftype, cur_no, total, length = HEADER.unpack_from(buf)
+            # zxUser 每帧发送 10 + length + 2 个字节
+            size = 10 + length + 2
+            if len(buf) < size:
+                break
+            data = buf[HEADER.size:HEADER.size + length]
+            buf = buf[size:]
+            answer = handheld.handle(ftype, cur_no, total, data)
+            sys.stdout.flush()
+            os.write(master, build_frame(ftype, *answer))
+
+
+def main():
+    parser = argparse.ArgumentParser(description='手持机替身')
+    parser.add_argument('--port', default='/dev/ttyUSB0', help='伪终端的链接路径')
+    parser.add_argument('--records', help='记录 CSV：sn,unit,F,M,W,T,time')
+    args = parser.parse_args()
+    master, slave = os.openpty()
+    tty.setraw(slave)
+    if os.path.lexists(args.port):
+        os.remove(args.port)
+    os.symlink(os.ttyname(slave), args.port)
+    signal.signal(signal.SIGTERM, lambda *_: sys.exit(0))
+    print('handheld on %s -> %s' % (args.port, os.ttyname(slave)), flush=True)
+    try:
+        serve(master, Handheld(load_records(args.records)))
+    finally:
+        os.remove(args.port)
+
+
+if __name__ == '__main__':
+    main()

@@ -1,0 +1,86 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+
+namespace zxUser.Tests
+{
+    // 启动 stubs/handheld 的手持机替身，收集它每帧打印的一行
+    public sealed class HandheldStandIn : IDisposable
+    {
+        public readonly string Dir = Path.Combine(Path.GetTempPath(), "zxUserTest" + Guid.NewGuid().ToString("N"));
+        public readonly string Port;
+        private readonly Process mProcess;
+        private readonly List<string> mLines = new List<string>();
+
+        public static string RepoDir()
+        {
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(dir, "stubs")))
+            {
+                dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
+            }
+            return dir;
+        }
+
+        // records：替身的记录 CSV 内容（sn,unit,F,M,W,T,time）
+        public HandheldStandIn(string records = "")
+        {
+            Directory.CreateDirectory(Dir);
+            Port = Path.Combine(Dir, "ttyUSB0");
+            string arguments = "--records " + File("records.csv", records);
+            ProcessStartInfo info = new ProcessStartInfo("python3", "-u " + Path.Combine(RepoDir(), "stubs", "handheld", "handheld.py") + " --port " + Port + " " + arguments);
+            info.UseShellExecute = false;
+            info.RedirectStandardOutput = true;
+            mProcess = Process.Start(info);
+            mProcess.OutputDataReceived += (s, e) => { if (e.Data != null) lock (mLines) mLines.Add(e.Data); };
+            mProcess.BeginOutputReadLine();
+            WaitForLine("handheld on");
+        }
+
+        public string File(string name, string text)
+        {
+            string path = Path.Combine(Dir, name);
+            System.IO.File.WriteAllText(path, text);
+            return path;
+        }
+
+        public string[] Lines
+        {
+            get { lock (mLines) return mLines.ToArray(); }
+        }
+
+        public string WaitForLine(string prefix)
+        {
+            for (int i = 0; i < 500; i++)
+            {
+                string line = Lines.LastOrDefault(l => l.StartsWith(prefix));
+                if (line != null)
+                {
+                    return line;
+                }
+                Thread.Sleep(10);
+            }
+            throw new TimeoutException("stand-in printed no " + prefix + ": " + string.Join(" | ", Lines));
+        }
+
+        // 暂停/继续替身进程：暂停时手持机不应答
+        public void Signal(string signal)
+        {
+            Process.Start("kill", "-" + signal + " " + mProcess.Id).WaitForExit();
+        }
+
+        public void Dispose()
+        {
+            if (!mProcess.HasExited)
+            {
+                Signal("CONT");
+                mProcess.Kill();
+                mProcess.WaitForExit();
+            }
+            Directory.Delete(Dir, true);
+        }
+    }
+}
