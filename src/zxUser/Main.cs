@@ -537,7 +537,7 @@ namespace zxUser
                     record[0] = Encoding.Default.GetString(recInfo.sn).Trim('\0');
                     if (!mExcelObj.EXCEL_IsExists(f0_file.Text))
                     {
-                        mExcelObj.EXCEL_Create(f0_file.Text, mSensorDataHead);
+                        mExcelObj.EXCEL_Create(f0_file.Text, mSensorF0Head);
                     }
                     else if (mExcelObj.EXCEL_IsEmpty(f0_file.Text))
                     {
