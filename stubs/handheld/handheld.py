@@ -14,15 +14,20 @@ import tty
 HEAD, TAIL = 0xAA, 0x55
 HEADER = struct.Struct('<BBHHH')          # head, type, curNo, total, length
 REC_DATA = struct.Struct('<8sBffffI')     # REC_DATA_ST：sn, unit, F, M, W, T, time
+REC_INFO = struct.Struct('<8sf')          # REC_INFO_ST：sn, f0
 BASE = datetime.datetime(2016, 1, 1)
 
 GET_DATA, CLEAN_DATA = 0x0E, 0x0F
 UPDATE_TIME, ENTER_USB_MODE, EXIT_USB_MODE = 0x12, 0x13, 0x14
+GET_SENSOR_F0, SET_SENSOR_F0, CLEAN_SENSOR_F0 = 0x20, 0x21, 0x22
+SET_SOFT = 0x30
 
 
 class Handheld:
-    def __init__(self, records):
+    def __init__(self, records, f0, soft):
         self.records = records            # [(sn, unit, F, M, W, T, seconds)]
+        self.f0 = f0                      # {sn: f0}，按加入顺序
+        self.soft = soft                  # SET_SOFT 收到的程序写到这个文件
         self.time = None
 
     def handle(self, ftype, cur_no, total, data):
@@ -34,7 +39,26 @@ class Handheld:
                 return cur_no, len(self.records), REC_DATA.pack(rec[0].encode(), *rec[1:])
             print('GET_DATA %d/%d' % (cur_no, len(self.records)))
             return cur_no, len(self.records), b''
-        if ftype == CLEAN_DATA:
+        if ftype == GET_SENSOR_F0:
+            items = list(self.f0.items())
+            if cur_no < len(items):
+                print('GET_SENSOR_F0 %d/%d %s %g' % ((cur_no + 1, len(items)) + items[cur_no]))
+                return cur_no, len(items), REC_INFO.pack(items[cur_no][0].encode(), items[cur_no][1])
+            print('GET_SENSOR_F0 %d/%d' % (cur_no, len(items)))
+            return cur_no, len(items), b''
+        if ftype == SET_SENSOR_F0:
+            sn, f0 = REC_INFO.unpack(data[:REC_INFO.size])
+            sn = sn.rstrip(b'\0').decode()
+            self.f0[sn] = f0
+            print('SET_SENSOR_F0 %d/%d %s %g' % (cur_no + 1, total, sn, f0))
+        elif ftype == CLEAN_SENSOR_F0:
+            self.f0 = {}
+            print('CLEAN_SENSOR_F0')
+        elif ftype == SET_SOFT:
+            with open(self.soft, 'ab') as f:
+                f.write(data)
+            print('SET_SOFT %d/%d %d bytes' % (cur_no + 1, total, len(data)))
+        elif ftype == CLEAN_DATA:
             self.records = []
             print('CLEAN_DATA')
         elif ftype == UPDATE_TIME:
@@ -63,6 +87,17 @@ def load_records(path):
                 seconds = int((datetime.datetime.strptime(row[6], '%Y/%m/%d %H:%M:%S') - BASE).total_seconds())
                 records.append((row[0], int(row[1]), float(row[2]), float(row[3]), float(row[4]), float(row[5]), seconds))
     return records
+
+
+def load_f0(path):
+    """初频 CSV：sn, f0"""
+    f0 = {}
+    if path:
+        with open(path, newline='', encoding='utf-8') as f:
+            for row in csv.reader(f):
+                if row and row[0] != 'sn':
+                    f0[row[0]] = float(row[1])
+    return f0
 
 
 def serve(master, handheld):
@@ -94,6 +129,8 @@ def main():
     parser = argparse.ArgumentParser(description='手持机替身')
     parser.add_argument('--port', default='/dev/ttyUSB0', help='伪终端的链接路径')
     parser.add_argument('--records', help='记录 CSV：sn,unit,F,M,W,T,time')
+    parser.add_argument('--f0', help='初频 CSV：sn,f0')
+    parser.add_argument('--soft', default='soft.bin', help='SET_SOFT 收到的程序追加到此文件')
     args = parser.parse_args()
     master, slave = os.openpty()
     tty.setraw(slave)
@@ -103,7 +140,7 @@ def main():
     signal.signal(signal.SIGTERM, lambda *_: sys.exit(0))
     print('handheld on %s -> %s' % (args.port, os.ttyname(slave)), flush=True)
     try:
-        serve(master, Handheld(load_records(args.records)))
+        serve(master, Handheld(load_records(args.records), load_f0(args.f0), args.soft))
     finally:
         os.remove(args.port)
 

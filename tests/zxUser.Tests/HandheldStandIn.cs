@@ -25,12 +25,12 @@ namespace zxUser.Tests
             return dir;
         }
 
-        // records：替身的记录 CSV 内容（sn,unit,F,M,W,T,time）
-        public HandheldStandIn(string records = "")
+        // records、f0：替身的记录 CSV（sn,unit,F,M,W,T,time）与初频 CSV（sn,f0）的内容
+        public HandheldStandIn(string records = "", string f0 = "")
         {
             Directory.CreateDirectory(Dir);
             Port = Path.Combine(Dir, "ttyUSB0");
-            string arguments = "--records " + File("records.csv", records);
+            string arguments = "--records " + File("records.csv", records) + " --f0 " + File("f0.csv", f0) + " --soft " + Path.Combine(Dir, "soft.bin");
             ProcessStartInfo info = new ProcessStartInfo("python3", "-u " + Path.Combine(RepoDir(), "stubs", "handheld", "handheld.py") + " --port " + Port + " " + arguments);
             info.UseShellExecute = false;
             info.RedirectStandardOutput = true;

@@ -89,7 +89,7 @@ namespace zxUser.Tests
                 driver.Click("btn_upload_Click");
                 driver.WaitUntil(() => driver.Text("upload_state") != "正在导入...");
                 Assert.Equal("导入失败", driver.Text("upload_state"));
-                Assert.Equal(new[] { "records.csv", "ttyUSB0" }, Directory.GetFileSystemEntries(handheld.Dir).Select(Path.GetFileName).OrderBy(n => n));
+                Assert.Equal(new[] { "f0.csv", "records.csv", "ttyUSB0" }, Directory.GetFileSystemEntries(handheld.Dir).Select(Path.GetFileName).OrderBy(n => n));
             }
         }
     }
