@@ -182,7 +182,20 @@ namespace zxUser
 
         private void btn_help_Click(object sender, EventArgs e)
         {
-            System.Diagnostics.Process.Start(mRunDir + "使用说明.pdf");
+            openFile(mRunDir + "使用说明.pdf");
+        }
+
+        // 用桌面的默认程序打开文件；Linux 上的 Mono 不把已存在的非可执行文件交给 xdg-open，这里直接交给它
+        private void openFile(string fileName)
+        {
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+            {
+                System.Diagnostics.Process.Start("xdg-open", "\"" + fileName + "\"");
+            }
+            else
+            {
+                System.Diagnostics.Process.Start(fileName);
+            }
         }
 
         private void btn_select_dir_Click(object sender, EventArgs e)
@@ -215,7 +228,7 @@ namespace zxUser
                 MessageBox.Show("请先选择记录文件", "提示");
                 return;
             }
-            System.Diagnostics.Process.Start(excel_path.Text);
+            openFile(excel_path.Text);
         }
 
         private void btn_open_curve_Click(object sender, EventArgs e)
