@@ -26,10 +26,10 @@ namespace zxUser.Tests
         }
 
         // records、f0：替身的记录 CSV（sn,unit,F,M,W,T,time）与初频 CSV（sn,f0）的内容
-        public HandheldStandIn(string records = "", string f0 = "")
+        public HandheldStandIn(string records = "", string f0 = "", string port = null)
         {
             Directory.CreateDirectory(Dir);
-            Port = Path.Combine(Dir, "ttyUSB0");
+            Port = port ?? Path.Combine(Dir, "ttyUSB0");
             string arguments = "--records " + File("records.csv", records) + " --f0 " + File("f0.csv", f0) + " --soft " + Path.Combine(Dir, "soft.bin");
             ProcessStartInfo info = new ProcessStartInfo("python3", "-u " + Path.Combine(RepoDir(), "stubs", "handheld", "handheld.py") + " --port " + Port + " " + arguments);
             info.UseShellExecute = false;
