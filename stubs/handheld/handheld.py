@@ -30,22 +30,21 @@ class Handheld:
         self.soft = soft                  # SET_SOFT 收到的程序写到这个文件
         self.time = None
 
+    @staticmethod
+    def serve(name, cur_no, items, layout):
+        """GET_DATA / GET_SENSOR_F0：第 curNo 项按 layout 打包，total 为项数；没有这一项时数据为空"""
+        if cur_no < len(items):
+            print('%s %d/%d %s' % (name, cur_no + 1, len(items), items[cur_no][0]))
+            return cur_no, len(items), layout.pack(items[cur_no][0].encode(), *items[cur_no][1:])
+        print('%s %d/%d' % (name, cur_no, len(items)))
+        return cur_no, len(items), b''
+
     def handle(self, ftype, cur_no, total, data):
         """处理一帧请求，返回应答 (curNo, total, data)"""
         if ftype == GET_DATA:
-            if cur_no < len(self.records):
-                rec = self.records[cur_no]
-                print('GET_DATA %d/%d %s' % (cur_no + 1, len(self.records), rec[0]))
-                return cur_no, len(self.records), REC_DATA.pack(rec[0].encode(), *rec[1:])
-            print('GET_DATA %d/%d' % (cur_no, len(self.records)))
-            return cur_no, len(self.records), b''
+            return self.serve('GET_DATA', cur_no, self.records, REC_DATA)
         if ftype == GET_SENSOR_F0:
-            items = list(self.f0.items())
-            if cur_no < len(items):
-                print('GET_SENSOR_F0 %d/%d %s %g' % ((cur_no + 1, len(items)) + items[cur_no]))
-                return cur_no, len(items), REC_INFO.pack(items[cur_no][0].encode(), items[cur_no][1])
-            print('GET_SENSOR_F0 %d/%d' % (cur_no, len(items)))
-            return cur_no, len(items), b''
+            return self.serve('GET_SENSOR_F0', cur_no, list(self.f0.items()), REC_INFO)
         if ftype == SET_SENSOR_F0:
             sn, f0 = REC_INFO.unpack(data[:REC_INFO.size])
             sn = sn.rstrip(b'\0').decode()
