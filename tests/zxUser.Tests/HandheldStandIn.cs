@@ -76,8 +76,9 @@ namespace zxUser.Tests
         {
             if (!mProcess.HasExited)
             {
+                // SIGTERM：替身自己删掉它的链接（Kill 在 Mono 下是 SIGKILL，链接会留下）
                 Signal("CONT");
-                mProcess.Kill();
+                Signal("TERM");
                 mProcess.WaitForExit();
             }
             Directory.Delete(Dir, true);
