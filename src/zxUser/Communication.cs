@@ -102,7 +102,7 @@ namespace zxUser
         public const int DATA_MAX_LEN = 1130;               // 数据头6字节+最大数据长度1024+10字节冗余
         private const byte PACKET_HEAD = 0xAA;              // 帧头
         private const byte PACKET_TAIL = 0x55;              // 帧尾
-        private const int PACKET_HEAD_LEN = 10;             // 帧头长度 头部10个字节 数据结构前6个字节 + curNo 2字节 + total 2字节 + length +2字节
+        private const int PACKET_HEAD_LEN = 8;              // 帧头长度 头部8个字节 head 1字节 + type 1字节 + curNo 2字节 + total 2字节 + length 2字节
         private const int PACKET_TAIL_LEN = 2;              // 帧尾长度 尾部 CS 1个字节 + 帧尾1个字节
         public fileInfo_st mFileInfo;                       // 文件描述符
 
@@ -144,7 +144,7 @@ namespace zxUser
         public int COMMU_BuildReqPacket(packetType_en type, UInt16 curNo, UInt16 total, UInt16 length, byte[] data)
         {
             packetInfo_st packetInfo = new packetInfo_st();
-            packetInfo.data = new byte[length];
+            packetInfo.data = new byte[DATA_MAX_LEN];
             // 首先填充数据
             if (type < packetType_en.TYPE_TOTAL)
             {
@@ -158,13 +158,16 @@ namespace zxUser
                     Array.Copy(data, packetInfo.data, length);
                 }
                 packetInfo.checksum = 0;
+                packetInfo.tail = PACKET_TAIL;
+                // 转化成byte[]
+                COMMU_StructToBytes(packetInfo, ref mPacketBuf);
+                // 校验和按本帧的帧头与数据计算，与帧尾紧跟在数据之后
                 for (int i = 0; i < PACKET_HEAD_LEN + length; i++)
                 {
                     packetInfo.checksum += mPacketBuf[i];
                 }
-                packetInfo.tail = PACKET_TAIL;
-                // 转化成byte[]
-                COMMU_StructToBytes(packetInfo, ref mPacketBuf);
+                mPacketBuf[PACKET_HEAD_LEN + length] = packetInfo.checksum;
+                mPacketBuf[PACKET_HEAD_LEN + length + 1] = packetInfo.tail;
             }
             else
             {

@@ -21,6 +21,7 @@ GET_DATA, CLEAN_DATA = 0x0E, 0x0F
 UPDATE_TIME, ENTER_USB_MODE, EXIT_USB_MODE = 0x12, 0x13, 0x14
 GET_SENSOR_F0, SET_SENSOR_F0, CLEAN_SENSOR_F0 = 0x20, 0x21, 0x22
 SET_SOFT = 0x30
+CHECK_FAILED = 0xFE
 
 
 class Handheld:
@@ -113,13 +114,17 @@ def serve(master, handheld):
             if len(buf) < HEADER.size:
                 break
             _, ftype, cur_no, total, length = HEADER.unpack_from(buf)
-            # zxUser 每帧发送 10 + length + 2 个字节
-            size = 10 + length + 2
+            # 帧头 8 字节 + 数据 length 字节 + 校验和 + 帧尾
+            size = HEADER.size + length + 2
             if len(buf) < size:
                 break
-            data = buf[HEADER.size:HEADER.size + length]
-            buf = buf[size:]
-            answer = handheld.handle(ftype, cur_no, total, data)
+            frame, buf = buf[:size], buf[size:]
+            if frame[-2] != sum(frame[:-2]) & 0xFF or frame[-1] != TAIL:
+                # 校验和或帧尾不对：回校验失败，不处理这一帧
+                print('CHECK_FAILED 0x%02X' % ftype)
+                ftype, answer = CHECK_FAILED, (cur_no, total, b'')
+            else:
+                answer = handheld.handle(ftype, cur_no, total, frame[HEADER.size:-2])
             sys.stdout.flush()
             os.write(master, build_frame(ftype, *answer))
 

@@ -15,6 +15,15 @@ namespace zxUser.Tests
             + "A001,0,1501,2253,12.5,20.75,2024/01/03 03:04:05\n";
 
         [Fact]
+        public void AFrameCarriesItsOwnChecksumAndTailRightAfterItsData()
+        {
+            Communication commu = new Communication();
+            commu.COMMU_BuildReqPacket(packetType_en.CLEAN_DATA, 0, 0, 0, null);
+            int length = commu.COMMU_BuildReqPacket(packetType_en.UPDATE_TIME, 1, 2, 4, new byte[] { 1, 2, 3, 4 });
+            Assert.Equal(new byte[] { 0xAA, 0x12, 1, 0, 2, 0, 4, 0, 1, 2, 3, 4, 0xCD, 0x55 }, commu.mPacketBuf.Take(length));
+        }
+
+        [Fact]
         public void OpenEntersUsbModeAndCloseExitsIt()
         {
             using (HandheldStandIn handheld = new HandheldStandIn())
