@@ -44,8 +44,16 @@ namespace zxUser
                 MessageBox.Show("请先选择程序文件", "提示");
                 return;
             }
+            try
+            {
+                mCommu.mFileInfo.fs = File.OpenRead(softFilePath.Text);
+            }
+            catch
+            {
+                MessageBox.Show("打开程序文件失败", "提示");
+                return;
+            }
             updateButtonState(false);
-            mCommu.mFileInfo.fs = File.OpenRead(softFilePath.Text);
             if ((mCommu.mFileInfo.fs) != null)
             {
                 len = mCommu.mFileInfo.fs.Length;

@@ -85,7 +85,10 @@ namespace zxUser.Tests
                 {
                     driver.Click(job);
                 }
-                Assert.Equal(new[] { "手持机进入USB通讯模式失败", "请先选择导入目录", "请先选择文件", "请先选择文件", "请先选择程序文件" }, driver.Messages);
+                driver.SetText("softFilePath", Path.Combine(handheld.Dir, "none.bin"));
+                driver.Click("btnWrite_Click");
+                Assert.True(driver.Get<Button>("btnWrite").Enabled);
+                Assert.Equal(new[] { "手持机进入USB通讯模式失败", "请先选择导入目录", "请先选择文件", "请先选择文件", "请先选择程序文件", "打开程序文件失败" }, driver.Messages);
             }
         }
     }
