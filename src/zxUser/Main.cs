@@ -589,18 +589,22 @@ namespace zxUser
             DataTable table = mExcelObj.EXCEL_Read(f0_file.Text, mSensorF0Head, null);
             mCommu.mFileInfo.fileSize = 0;
             mCommu.mFileInfo.curNo = 0;
-            mCommu.mFileInfo.total = (ushort)table.Rows.Count;
+            mCommu.mFileInfo.total = (ushort)(null == table ? 0 : table.Rows.Count);
             mCommu.mFileInfo.offset = 0;
             mCommu.mFileInfo.failCount = 0;
             mCommu.mFileInfo.packetType = packetType_en.SET_SENSOR_F0;
             recInfo.sn = new byte[8];
-            string endStr = "下载完成";
+            string endStr = (null == table) ? "下载失败" : "下载完成";   // 读不出初频文件时为失败
             while (mCommu.mFileInfo.packetType == packetType_en.SET_SENSOR_F0 && mCommu.mFileInfo.curNo < mCommu.mFileInfo.total)
             {
                 byte[] sn = Encoding.Default.GetBytes(table.Rows[mCommu.mFileInfo.curNo][0].ToString());
                 Array.Clear(recInfo.sn, 0, recInfo.sn.Length);
                 Array.Copy(sn, recInfo.sn, Math.Min(sn.Length, recInfo.sn.Length));
-                recInfo.f0 = float.Parse(table.Rows[mCommu.mFileInfo.curNo][1].ToString());
+                if (!float.TryParse(table.Rows[mCommu.mFileInfo.curNo][1].ToString(), out recInfo.f0))
+                {
+                    endStr = "下载失败";
+                    break;
+                }
                 dataLen = (ushort)mCommu.COMMU_StructToBytes(recInfo, ref dataBuf);
                 sendLen = mCommu.COMMU_BuildReqPacket(mCommu.mFileInfo.packetType, mCommu.mFileInfo.curNo, mCommu.mFileInfo.total, dataLen, dataBuf);
                 UART_Write(mCommu.mPacketBuf, sendLen);

@@ -75,6 +75,12 @@ namespace zxUser.Tests
                 RunF0(driver, "btnUploadF0_Click", "上传完成");
                 Assert.Equal("0/0", driver.Text("f0_progress"));
                 Assert.False(File.Exists(Path.Combine(handheld.Dir, "none.xlsx")));
+                RunF0(driver, "btnDownloadF0_Click", "下载失败");
+
+                excel.EXCEL_Write(source, new[] { "C004", "" });
+                driver.SetText("f0_file", source);
+                RunF0(driver, "btnDownloadF0_Click", "下载失败");
+                Assert.Equal("3/4", driver.Text("f0_progress"));
             }
         }
 
