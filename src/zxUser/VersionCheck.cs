@@ -51,10 +51,12 @@ namespace zxUser
                 if (LocalUpgradeVerCode < NewUpgradeVerCode)
                 {
                     // 如果升级程序版本号不一致就下载升级程序，然后覆盖掉本地的升级程序
-                    mUpgrade.downloadFile(VersionUrl, UpgradeExeName, UpgradeExeName);
-                    // 将该版本写到本地文件中
-                    writeIntValue(INI_VER_SECTION, UPGRADE_VERCODE_KEY, NewUpgradeVerCode, mRunDir + iniFileName);
-                    writeStringValue(INI_VER_SECTION, UPGRADE_VERNAME_KEY, readStringValue(INI_VER_SECTION, UPGRADE_VERNAME_KEY, mRunDir + "config_" + ".ini"), mRunDir + iniFileName);
+                    if (mUpgrade.downloadFile(VersionUrl, UpgradeExeName, UpgradeExeName))
+                    {
+                        // 下载成功后才将该版本写到本地文件中
+                        writeIntValue(INI_VER_SECTION, UPGRADE_VERCODE_KEY, NewUpgradeVerCode, mRunDir + iniFileName);
+                        writeStringValue(INI_VER_SECTION, UPGRADE_VERNAME_KEY, readStringValue(INI_VER_SECTION, UPGRADE_VERNAME_KEY, mRunDir + "config_" + ".ini"), mRunDir + iniFileName);
+                    }
                 }
                 // 比较应用程序是否有新版本，如果有则升级
                 int LocalVerCode = readIntValue(INI_VER_SECTION, APP_VERCODE_KEY, mRunDir + iniFileName);                     // 这是本地文件的版本号
@@ -76,7 +78,10 @@ namespace zxUser
             // 声明一个缓冲区
             StringBuilder buf = new StringBuilder(20);
             GetPrivateProfileString(section, key, "", buf, 20, filePath);
-            return int.Parse(buf.ToString());
+            // 没有该键或不是数字时为 0
+            int value;
+            int.TryParse(buf.ToString(), out value);
+            return value;
         }
 
         // 写Int类型INI文件

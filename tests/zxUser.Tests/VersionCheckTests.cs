@@ -100,6 +100,20 @@ namespace zxUser.Tests
         }
 
         [Fact]
+        public void AMissingLocalVersionCountsAsZeroAndAFailedUpgradeDownloadKeepsTheOldUpgradeVersion()
+        {
+            File.Delete(Path.Combine(mServerDir, "pcTools", "upgrade", "upgrade.exe"));
+            File.WriteAllText(mRunDir + "config.ini", "[VERSION]\nUpgradeVerCode=1\nUpgradeVerName=1.0\n");
+            Serve(Ini(14, 2, "2.0"));
+            using (MainDriver driver = CheckVersion(System.Windows.Forms.DialogResult.No))
+            {
+                Assert.Equal("[VERSION]\nUpgradeVerCode=1\nUpgradeVerName=1.0\n", File.ReadAllText(mRunDir + "config.ini"));
+                Assert.False(File.Exists(mRunDir + "upgrade.exe"));
+                Assert.Equal(new[] { "发现新版本，是否立即升级？" }, driver.Messages);
+            }
+        }
+
+        [Fact]
         public void NoServerLeavesEverythingAsItWas()
         {
             File.WriteAllText(mRunDir + "config.ini", Ini(14, 1, "1.0"));
