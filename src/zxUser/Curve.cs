@@ -19,7 +19,8 @@ namespace zxUser
             this.Text = "曲线 - " + System.IO.Path.GetFileName(fileName);
             this.ClientSize = new Size(640, 420);
             this.StartPosition = FormStartPosition.CenterParent;
-            mTable = owner.mExcelObj.EXCEL_Read(fileName, Main.mSensorField, null);
+            // 记录文件的列名就是表头（其中还有“单位”列，与 mSensorField 不一一对应），不按位置改名
+            mTable = owner.mExcelObj.EXCEL_Read(fileName, null, null);
 
             fieldBox = new ComboBox();
             fieldBox.DropDownStyle = ComboBoxStyle.DropDownList;

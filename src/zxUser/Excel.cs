@@ -111,11 +111,11 @@ namespace zxUser
                 Worksheets MySheets = workbook.Worksheets;
                 Cells cell = MySheets[0].Cells;
                 Data = cell.ExportDataTableAsString(0, 0, cell.MaxDataRow + 1, cell.MaxDataColumn + 1, true);
-                if (null != keyList)
+                if (null == keyList)
                 {
                     return Data;
                 }
-                for (int i = 0; i < valueList.Length; i++)
+                for (int i = 0; i < keyList.Length; i++)
                 {
                     Data.Columns[i].ColumnName = keyList[i];
                 }

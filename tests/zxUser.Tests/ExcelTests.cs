@@ -28,10 +28,11 @@ namespace zxUser.Tests
             Assert.True(mExcel.EXCEL_Create(file, new[] { "传感器编号", "频率", "采集时间" }));
             Assert.True(mExcel.EXCEL_Write(file, new[] { "A001", "1500.5", "2024/01/02 03:04:05" }));
             Assert.True(mExcel.EXCEL_Write(file, new[] { "A001", "1501", "2024/01/02 04:04:05" }));
-            DataTable table = mExcel.EXCEL_Read(file, Main.mSensorField, null);
+            DataTable table = mExcel.EXCEL_Read(file, null, null);
             Assert.Equal(2, table.Rows.Count);
             Assert.Equal("1500.5", table.Rows[0]["频率"]);
             Assert.Equal("2024/01/02 04:04:05", table.Rows[1]["采集时间"]);
+            Assert.Equal("1501", mExcel.EXCEL_Read(file, new[] { "sn", "F", "time" }, null).Rows[1]["F"]);
         }
 
         [Fact]

@@ -68,8 +68,8 @@ namespace zxUser.Tests
                 Assert.Equal("3/3", driver.Text("upload_progress"));
 
                 Excel excel = new Excel();
-                DataTable a = excel.EXCEL_Read(dir + "A001.xlsx", Main.mSensorField, null);
-                DataTable b = excel.EXCEL_Read(dir + "B002.xlsx", Main.mSensorField, null);
+                DataTable a = excel.EXCEL_Read(dir + "A001.xlsx", null, null);
+                DataTable b = excel.EXCEL_Read(dir + "B002.xlsx", null, null);
                 Assert.Equal("单位", b.Columns[4].ColumnName);
                 Assert.Equal(2, a.Rows.Count);
                 Assert.Equal(new object[] { "A001", "1500.5", "2251.5", "12.25", "MPa", "20.5", "2024/01/02 03:04:05" }, a.Rows[0].ItemArray);
