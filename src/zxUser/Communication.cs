@@ -31,7 +31,7 @@ namespace zxUser
         CLEAN_DATA = 0X0F,			// 清空数据记录
         GET_DATA = 0X0E,			// 获取数据记录
 
-        TYPE_TOTAL = 0X34,          // 在所有请求类型之后（原先自动取 0X0F，与 CLEAN_DATA 相同）
+        TYPE_TOTAL = 0X34,          // 在所有请求类型之后
     };
 
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
@@ -106,7 +106,7 @@ namespace zxUser
         private const int PACKET_TAIL_LEN = 2;              // 帧尾长度 尾部 CS 1个字节 + 帧尾1个字节
         public fileInfo_st mFileInfo;                       // 文件描述符
 
-        public byte[] mPacketBuf = new byte[10 + DATA_MAX_LEN];
+        public byte[] mPacketBuf = new byte[PACKET_HEAD_LEN + DATA_MAX_LEN + PACKET_TAIL_LEN];
 
         // 将byte[]数据转结构体
         public object COMMU_BytesToStruct(byte[] RawDataFrame, Type type)
@@ -173,7 +173,7 @@ namespace zxUser
             {
                 mPacketBuf[0] = 0;
             }
-            return (int)(PACKET_HEAD_LEN + length + PACKET_TAIL_LEN);		// 帧头 + 数据长度 + 帧尾2字节
+            return PACKET_HEAD_LEN + length + PACKET_TAIL_LEN;		// 帧头 + 数据长度 + 帧尾2字节
         }
     }
 }
