@@ -305,8 +305,7 @@ namespace zxUser
             if (upload_progress.InvokeRequired)
             {
                 updateWidgetDelegate delegate1 = new updateWidgetDelegate(uploadUpdateWidget);
-                Label lb = upload_progress;
-                lb.BeginInvoke(delegate1, new object[] { showStr, changeState });
+                upload_progress.BeginInvoke(delegate1, new object[] { showStr, changeState });
             }
             else
             {
@@ -493,8 +492,7 @@ namespace zxUser
             if (f0_progress.InvokeRequired)
             {
                 updateWidgetDelegate delegate1 = new updateWidgetDelegate(f0UpdateWidget);
-                Label lb = f0_progress;
-                lb.BeginInvoke(delegate1, new object[] { showStr, changeState });
+                f0_progress.BeginInvoke(delegate1, new object[] { showStr, changeState });
             }
             else
             {

@@ -54,7 +54,7 @@ namespace zxUser
                 return;
             }
             updateButtonState(false);
-            if ((mCommu.mFileInfo.fs) != null)
+            if (mCommu.mFileInfo.fs != null)
             {
                 len = mCommu.mFileInfo.fs.Length;
                 processPercent.Text = "0/" + len.ToString();
@@ -63,7 +63,7 @@ namespace zxUser
                 progressBar1.Maximum = (int)len;
             }
 
-            mCommu.mFileInfo.fileSize = ((int)mCommu.mFileInfo.fs.Length);
+            mCommu.mFileInfo.fileSize = (int)mCommu.mFileInfo.fs.Length;
             mCommu.mFileInfo.curNo = 0;
             mCommu.mFileInfo.total = (ushort)((mCommu.mFileInfo.fileSize + UART_BUF_LEN - 1) / UART_BUF_LEN);
             mCommu.mFileInfo.offset = 0;
@@ -87,8 +87,7 @@ namespace zxUser
             if (processPercent.InvokeRequired)
             {
                 updateWidgetDelegate delegate1 = new updateWidgetDelegate(updateWidget);
-                Label lb = processPercent;
-                lb.BeginInvoke(delegate1, new object[] { showStr, changeState });
+                processPercent.BeginInvoke(delegate1, new object[] { showStr, changeState });
             }
             else
             {
