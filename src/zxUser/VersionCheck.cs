@@ -28,7 +28,7 @@ namespace zxUser
             //传参2：旧的应用程序的名称（用于关闭进程）
             //传参3：旧的配置文件名称
             //传参4：旧的配置文件另存为新名称
-            string argString = DownloadUrl + "|" + txtFileName + "|" + iniFileName + "|" + "config_" + ".ini";
+            string argString = DownloadUrl + "|" + txtFileName + "|" + iniFileName + "|" + "config_.ini";
             System.Diagnostics.Process.Start(mRunDir + UpgradeExeName, argString);
             // 不调用this.Close() 或 TerminateProcess(getpeocessid()) 是无法退出应用程序的
             MainExit();
@@ -38,16 +38,16 @@ namespace zxUser
         {
             // 防止反复通知
             timerCheckVer.Stop();
-            if(mUpgrade.downloadFile(DownloadUrl, iniFileName, "config_" + ".ini"))
+            if(mUpgrade.downloadFile(DownloadUrl, iniFileName, "config_.ini"))
             {
                 // 如果不存在，那么直接用新的文件覆盖
                 if (!File.Exists(mRunDir + iniFileName))
                 {
-                    File.Copy(mRunDir + "config_" + ".ini", mRunDir + iniFileName, true);
+                    File.Copy(mRunDir + "config_.ini", mRunDir + iniFileName, true);
                 }
                 // 比较升级程序是否有新版本，如果有就升级
                 int LocalUpgradeVerCode = readIntValue(INI_VER_SECTION, UPGRADE_VERCODE_KEY, mRunDir + iniFileName);          // 这是本地文件的升级程序版本号
-                int NewUpgradeVerCode = readIntValue(INI_VER_SECTION, UPGRADE_VERCODE_KEY, mRunDir + "config_" + ".ini");     // 这是最新的升级程序版本号
+                int NewUpgradeVerCode = readIntValue(INI_VER_SECTION, UPGRADE_VERCODE_KEY, mRunDir + "config_.ini");          // 这是最新的升级程序版本号
                 if (LocalUpgradeVerCode < NewUpgradeVerCode)
                 {
                     // 如果升级程序版本号不一致就下载升级程序，然后覆盖掉本地的升级程序
@@ -55,12 +55,12 @@ namespace zxUser
                     {
                         // 下载成功后才将该版本写到本地文件中
                         writeIntValue(INI_VER_SECTION, UPGRADE_VERCODE_KEY, NewUpgradeVerCode, mRunDir + iniFileName);
-                        writeStringValue(INI_VER_SECTION, UPGRADE_VERNAME_KEY, readStringValue(INI_VER_SECTION, UPGRADE_VERNAME_KEY, mRunDir + "config_" + ".ini"), mRunDir + iniFileName);
+                        writeStringValue(INI_VER_SECTION, UPGRADE_VERNAME_KEY, readStringValue(INI_VER_SECTION, UPGRADE_VERNAME_KEY, mRunDir + "config_.ini"), mRunDir + iniFileName);
                     }
                 }
                 // 比较应用程序是否有新版本，如果有则升级
                 int LocalVerCode = readIntValue(INI_VER_SECTION, APP_VERCODE_KEY, mRunDir + iniFileName);                     // 这是本地文件的版本号
-                int NewVerCode = readIntValue(INI_VER_SECTION, APP_VERCODE_KEY, mRunDir + "config_" + ".ini");                // 这是最新的应用程序版本号
+                int NewVerCode = readIntValue(INI_VER_SECTION, APP_VERCODE_KEY, mRunDir + "config_.ini");                     // 这是最新的应用程序版本号
                 if (LocalVerCode < NewVerCode)
                 {
                     if (DialogResult.Yes == MessageBox.Show("发现新版本，是否立即升级？", "询问", MessageBoxButtons.YesNo, MessageBoxIcon.Question))
