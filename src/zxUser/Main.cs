@@ -16,7 +16,7 @@ namespace zxUser
         const string VersionUrl = "http://updates.example/pcTools/upgrade/";
         const string DownloadUrl = "http://updates.example/pcTools/zxUser/";
         const string UpgradeExeName = "upgrade.exe";
-        const string txtFileName = "zxUser.exe";
+        const string appFileName = "zxUser.exe";
         const string iniFileName = "config.ini";
 
         const string titleName = "蓝湾测控  ";

@@ -28,7 +28,7 @@ namespace zxUser
             //传参2：旧的应用程序的名称（用于关闭进程）
             //传参3：旧的配置文件名称
             //传参4：旧的配置文件另存为新名称
-            string argString = DownloadUrl + "|" + txtFileName + "|" + iniFileName + "|" + "config_.ini";
+            string argString = DownloadUrl + "|" + appFileName + "|" + iniFileName + "|" + "config_.ini";
             System.Diagnostics.Process.Start(mRunDir + UpgradeExeName, argString);
             // 不调用this.Close() 或 TerminateProcess(getpeocessid()) 是无法退出应用程序的
             MainExit();
