@@ -119,12 +119,13 @@ def serve(master, handheld):
             if len(buf) < size:
                 break
             frame, buf = buf[:size], buf[size:]
-            if frame[-2] != sum(frame[:-2]) & 0xFF or frame[-1] != TAIL:
+            data = frame[HEADER.size:-2]
+            if frame != build_frame(ftype, cur_no, total, data):
                 # 校验和或帧尾不对：回校验失败，不处理这一帧
                 print('CHECK_FAILED 0x%02X' % ftype)
                 ftype, answer = CHECK_FAILED, (cur_no, total, b'')
             else:
-                answer = handheld.handle(ftype, cur_no, total, frame[HEADER.size:-2])
+                answer = handheld.handle(ftype, cur_no, total, data)
             sys.stdout.flush()
             os.write(master, build_frame(ftype, *answer))
 
